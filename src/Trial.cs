@@ -14,7 +14,7 @@ public class Trial : MonoBehaviour
 
     void Start()
     {
-        m_Plane = new Plane();
+        m_Plane = new Plane(Vector3.forward, Vector3.forward * m_DistanceZ);
     }
 
     void Update()
