@@ -20,9 +20,7 @@ namespace UnityEngine
 
     public enum DeviceType
     {
-        Unknown,
         Handheld,
-        Console,
         Desktop,
     }
 
