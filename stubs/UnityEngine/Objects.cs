@@ -138,14 +138,15 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Transform parent { get; private set; }
         public Transform root => parent == null ? this : parent.root;
-        public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
+        public Vector3 lossyScale => Vector3.Scale(parentScale, localScale);
+        private Vector3 parentScale => parent == null ? Vector3.one : parent.lossyScale;
 
         public Vector3 position
         {
-            get => parent == null ? localPosition : parent.position + parent.rotation * Vector3.Scale(parent.lossyScale, localPosition);
+            get => parent == null ? localPosition : parent.position + parent.rotation * Vector3.Scale(parentScale, localPosition);
             set
             {
-                Vector3 s = parent == null ? Vector3.one : parent.lossyScale;
+                Vector3 s = parentScale;
                 Vector3 p = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
                 localPosition = new Vector3(p.x / s.x, p.y / s.y, p.z / s.z);
             }
@@ -168,8 +169,7 @@ namespace UnityEngine
             {
                 position = p;
                 rotation = r;
-                Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
-                localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
+                localScale = new Vector3(s.x / parentScale.x, s.y / parentScale.y, s.z / parentScale.z);
             }
         }
 
