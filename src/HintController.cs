@@ -113,6 +113,12 @@ public class HintController : MonoBehaviour
             }
         }
 
+        //every block is matched: nothing to show, so no hint is spent
+        if (!isBusy)
+        {
+            return;
+        }
+
         //decrease hint and save the player prefs data
         hintCount--;
         // The count is saved at once, so hints spent persist across scenes and restarts.

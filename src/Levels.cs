@@ -149,7 +149,7 @@ public class Levels : MonoBehaviour
                     levelClass[a].allButton[b].Lock();
                 }
 
-                if (currentScene < 98 && currentScene == maxUnlockScene + 1)
+                if (currentScene < Prefs.maxCompletedLevel && currentScene == maxUnlockScene + 1)
                 {
                     // The button just after the highest unlocked one becomes the ad target.
                     tgtAdButton = levelClass[a].allButton[b];
@@ -173,7 +173,7 @@ public class Levels : MonoBehaviour
         if (!adIsReady)
         {
             yield return new WaitForSeconds(1f);
-            if (AdManager.Instance.IsInterstitialReady())
+            if (AdManager.Instance.IsRewardBasedVideoAdReady())
             {
                 tgtAdButton.AdButton(adSprite);
                 adIsReady = true;
@@ -203,7 +203,7 @@ public class Levels : MonoBehaviour
 
     public void ShowVideoAd()
     {
-        if (AdManager.Instance != null && AdManager.Instance.IsInterstitialReady())
+        if (AdManager.Instance != null && AdManager.Instance.IsRewardBasedVideoAdReady())
         {
             AdManager.Instance.ShowRewardBasedVideo();
         }

@@ -9,8 +9,6 @@ public class AdManager
 
     public bool IsRewardBasedVideoAdReady() => loaded;
 
-    public bool IsInterstitialReady() => loaded;
-
     public void RequestRewardBasedVideo() => loaded = true;
 
     public void ShowRewardBasedVideo()

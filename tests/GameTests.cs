@@ -105,6 +105,8 @@ public class GameTests
         Assert.Contains("sound: star award", shown);
         Assert.Contains("Levels open \"02/100\"", shown);
         Assert.Equal(1, PlayerPrefs.GetInt(Prefs.maxUnlockScene));
+        Open(2, 97);
+        Assert.Contains("Level 99/Level 99 locked [video ad]", Run("wait 1"));
     }
 
     [Fact]
