@@ -137,11 +137,11 @@ public class HintController : MonoBehaviour
         }
     }
 
-    public void AddHint(int recInt)
+    public void AddHint(int amount)
     {
-        // There is no upper bound. A negative recInt can take the count to zero or below, which
+        // There is no upper bound. A negative amount can take the count to zero or below, which
         // GetHint then treats as no hints left.
-        hintCount += recInt;
+        hintCount += amount;
         PlayerPrefs.SetInt(Prefs.hint, hintCount);
         hintCountTxt.text = hintCount.ToString();
     }

@@ -46,7 +46,7 @@ public class LevelButton : MonoBehaviour
         adButton = false;
     }
 
-    public void SetStar(int recInt)
+    public void SetStar(int starCount)
     {
         unlockPanelRoot.gameObject.SetActive(true);
         lockPanelRoot.gameObject.SetActive(false);
@@ -54,17 +54,17 @@ public class LevelButton : MonoBehaviour
 
         for (int i = 0; i < stars.Length; i++)
         {
-            // Shows the first recInt stars. 0 hides them all, and anything at or above the array
+            // Shows the first starCount stars. 0 hides them all, and anything at or above the array
             // length shows them all.
-            stars[i].SetActive(i < recInt);
+            stars[i].SetActive(i < starCount);
         }
     }
 
-    public void AdButton(Sprite recSprite)
+    public void AdButton(Sprite adSprite)
     {
         // Takes the first Image found under the lock panel, which can be the panel's own Image.
         Image img = lockPanelRoot.GetComponentInChildren<Image>();
-        img.sprite = recSprite;
+        img.sprite = adSprite;
         adButton = true;
     }
 }

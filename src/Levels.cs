@@ -34,7 +34,7 @@ public class Levels : MonoBehaviour
     {
         sound = GetComponent<AudioSource>();
         Global.levelScript = this;
-        // With recInt 0 and barValue 0 this only sets the page name, without sound or movement.
+        // With step 0 and barValue 0 this only sets the page name, without sound or movement.
         ChangeLevels(0);
         screenWidth = Screen.width;
         CheckLockAndStar();
@@ -67,14 +67,14 @@ public class Levels : MonoBehaviour
         hightlighter.localScale = Vector3.one * (1f + Mathf.Sin(Time.time * 8f) * 0.05f);
     }
 
-    public void LoadLevel(int recInt)
+    public void LoadLevel(int level)
     {
         sound.PlayOneShot(btnSfx);
-        StartCoroutine(SceneOut(Prefs.firstGameScene + recInt));
+        StartCoroutine(SceneOut(Prefs.firstGameScene + level));
     }
 
     //change the player between different level
-    public void ChangeLevels(int recInt)
+    public void ChangeLevels(int step)
     {
         // Page changes are ignored while a slide runs, so two coroutines never move barValue at
         // once.
@@ -83,20 +83,20 @@ public class Levels : MonoBehaviour
             return;
         }
         isBusy = true;
-        StartCoroutine(ChangeValue(recInt));
+        StartCoroutine(ChangeValue(step));
     }
 
     //switch viewable stage region
-    IEnumerator ChangeValue(int recInt)
+    IEnumerator ChangeValue(int step)
     {
-        if (recInt != 0)
+        if (step != 0)
         {
             sound.PlayOneShot(btnSfx);
         }
 
         float curValue = barValue;
-        float tgtValue = barValue + recInt;
-        // For example, barValue 3 with recInt 1 stays at 3.
+        float tgtValue = barValue + step;
+        // For example, barValue 3 with step 1 stays at 3.
         tgtValue = Mathf.Clamp(tgtValue, 0, 3);
         for (int i = 0; i < 20; i++)
         {
@@ -130,9 +130,9 @@ public class Levels : MonoBehaviour
                     levelClass[a].allButton[b].Unlock();
                     // The key is the prefix plus the index padded to four digits, e.g. level 7
                     // reads prefix + "0007".
-                    int recInt = PlayerPrefs.GetInt(Prefs.star + currentScene.ToString("0000"), 0);
-                    totalStar += recInt;
-                    levelClass[a].allButton[b].SetStar(recInt);
+                    int starCount = PlayerPrefs.GetInt(Prefs.star + currentScene.ToString("0000"), 0);
+                    totalStar += starCount;
+                    levelClass[a].allButton[b].SetStar(starCount);
 
                     //switch highlight object position
                     if (currentScene == maxUnlockScene)
