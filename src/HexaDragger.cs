@@ -48,10 +48,10 @@ public class HexaDragger : MonoBehaviour
 
     private void Awake()
     {
-        GameObject HexaGround = new GameObject("All_Hexa_Ground");
+        GameObject hexaGround = new GameObject("All_Hexa_Ground");
         // Instantiate with a parent takes the position in world space, so the tiles keep the block
         // positions and this scale only narrows them in X and Z.
-        HexaGround.transform.localScale = new Vector3(0.6f, 1f, 0.6f);
+        hexaGround.transform.localScale = new Vector3(0.6f, 1f, 0.6f);
 
         //get all hexaPackRoot in the scene
         allHexaBlockRoot = FindObjectsOfType<HexaBlockRoot>();
@@ -60,9 +60,8 @@ public class HexaDragger : MonoBehaviour
             // Roots and prefabs are paired by the order FindObjectsOfType returns. A root past the
             // end of blockPiece gets a null prefab.
             GameObject blockPrefab = i < blockPiece.Length ? blockPiece[i] : null;
-            GameObject shadowObj = shadowPrefab != null ? shadowPrefab : null;
             //generate the child object for hexa block root
-            allHexaBlockRoot[i].SetupHexaBlock(blockPrefab, shadowObj);
+            allHexaBlockRoot[i].SetupHexaBlock(blockPrefab, shadowPrefab);
 
             //Create behind ground
             HexaBlock[] hexaBlock = allHexaBlockRoot[i].GetComponentsInChildren<HexaBlock>();
@@ -71,7 +70,7 @@ public class HexaDragger : MonoBehaviour
                 // The int Random.Range excludes its upper bound, so with rotateBG off it always
                 // returns 0 and every tile is unrotated.
                 Quaternion tgtRandomRotation = rndRotation[Random.Range(0, rotateBG ? rndRotation.Length : 1)];
-                Instantiate(bgBlockPrefab, child.transform.position, tgtRandomRotation, HexaGround.transform);
+                Instantiate(bgBlockPrefab, child.transform.position, tgtRandomRotation, hexaGround.transform);
             }
         }
 
@@ -283,8 +282,8 @@ public class HexaDragger : MonoBehaviour
             Vector3 checkPosition = allBackgroundBlock[i].transform.position;
             checkPosition.y = 20f;
             RaycastHit hit;
-            // A single uncovered cell keeps allOnTop false. Vector2.down converts to (0, -1, 0).
-            if (!Physics.Raycast(checkPosition, Vector2.down, out hit, 50f, HexaBlockMask))
+            // A single uncovered cell keeps allOnTop false.
+            if (!Physics.Raycast(checkPosition, Vector3.down, out hit, 50f, HexaBlockMask))
             {
                 allOnTop = false;
             }

@@ -61,7 +61,7 @@ public class HintController : MonoBehaviour
         foreach (HexaBlock block in allHexaBlock)
         {
             GameObject prefab = block.blockType == BlockType.background ? hexaBGHintObj : hexaBlockHintObj;
-            GameObject spawnObject = Instantiate(prefab, block.transform) as GameObject;
+            GameObject spawnObject = Instantiate(prefab, block.transform);
             spawnObject.transform.localScale = Vector3.one;
             spawnObject.transform.localPosition = Vector3.zero;
             block.AssignHint(spawnObject);

@@ -169,19 +169,10 @@ public class Levels : MonoBehaviour
     {
         // Waits one frame plus one second, then checks ad readiness a single time.
         yield return new WaitForEndOfFrame();
-        bool adIsReady = false;
-        if (!adIsReady)
+        yield return new WaitForSeconds(1f);
+        if (AdManager.Instance.IsRewardBasedVideoAdReady())
         {
-            yield return new WaitForSeconds(1f);
-            if (AdManager.Instance.IsRewardBasedVideoAdReady())
-            {
-                tgtAdButton.AdButton(adSprite);
-                adIsReady = true;
-            }
-            else
-            {
-                adIsReady = true;
-            }
+            tgtAdButton.AdButton(adSprite);
         }
     }
 
